@@ -45,6 +45,7 @@ public class ItemsBoard : MonoBehaviour {
             if(stateButtons[i] == S_ON)
             {
                 stateButtons[i] = S_OFF;
+                buttons[i].sprite = unselectedSprites[i];
             }
         }
         // Show button.
