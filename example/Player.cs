@@ -347,7 +347,7 @@ public static class Player
         panel.crumbs = crumbs;
         GameObject points = Make("PanelLiftPoints", panelObject);
         Box(points, 0.16f).size = new Vector3(0.16f, 0.16f, 0.01f);
-        panel.points = Enumerable.Range(0, 9).Select(i => Make("Point" + i, points, (i % 3 - 1) * 0.05f, (1 - i / 3) * 0.05f)).Select(o => o.AddComponent<SpriteRenderer>()).ToArray();
+        panel.points = Enumerable.Range(0, 9).Select(i => Make("Point" + i, points, (i % 3 - 1) * 0.05f, (1 - i / 3) * 0.05f).AddComponent<SpriteRenderer>()).ToArray();
         panel.line = Make("Line", Make("PanelLiftLines", panelObject)).AddComponent<SpriteRenderer>();
         panel.line.sprite = Art<Sprite>("line");
         panel.downButton = Make("DownLiftButton", panelObject, 0.16f, 0, 0, "Interaction");
