@@ -25,19 +25,23 @@ public class LiftController : MonoBehaviour {
 
 	public void ToLaboratoryFloor ()
 	{
-		baseFloor.SetActive (false);
-		laboratoryFloor.SetActive (true);
-		codePanel3D.SetBackgroundPanel (2);
-		zoneId = 1;
-		state = S_LABORATORY_FLOOR;
+		ToFloor (true);
 	}
 
 	public void ToBaseFloor ()
 	{
-		laboratoryFloor.SetActive (false);
-		baseFloor.SetActive (true);
-		codePanel3D.SetBackgroundPanel (1);
-		zoneId = 0;
-		state = S_BASE_FLOOR;
+		ToFloor (false);
+	}
+
+	/// <summary>
+	/// Swaps the floors' objects, the code panel's background and the geodefense zone.
+	/// </summary>
+	void ToFloor (bool laboratory)
+	{
+		baseFloor.SetActive (!laboratory);
+		laboratoryFloor.SetActive (laboratory);
+		codePanel3D.SetBackgroundPanel (laboratory ? 2 : 1);
+		zoneId = laboratory ? 1 : 0;
+		state = laboratory ? S_LABORATORY_FLOOR : S_BASE_FLOOR;
 	}
 }
