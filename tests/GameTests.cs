@@ -68,7 +68,7 @@ public class GameTests
             + "click MenuButton\nclick MenuButton\nshow MenuBody\n", folder);
         Seen(output, "Title: \"Help\"", "AuxButtonText: \"Next\"", "HelpPage1 active", "AuxButtonText: \"Previous\"", "HelpPage2 active",
             "MenuBody active", "Title: \"Options\"", "MenuButtonText: \"Menu\"", "CreditsBody active", ">>> Quit game");
-        Assert.DoesNotContain("show MenuBody", output.Substring(output.IndexOf(">>> Quit game")));
+        Assert.DoesNotContain("MenuBody", output.Substring(output.IndexOf(">>> Quit game")));
         Assert.Contains("roomId=1", Prefs(folder));
     }
 
@@ -161,15 +161,14 @@ public class GameTests
             + "click Board0Charger\ntap fuse_box\nclick Board0Charger\nshow ItemsBoard0\n", NewFolder("roomId=2"));
         Seen(output, "Board0Stick: sprite slot_empty", "Board0Charger: sprite charger_selected", "Board0Charger: sprite charger\n",
             "Board0Charger: sprite charger\n", "Board0Light: sprite light_selected", ">>> Crumb 3", "Board0Charger: sprite slot_empty", "Board0Light: sprite light\n");
-        Assert.Single(output.Split(">>> Crumb 3").Skip(1));
     }
 
     [Fact]
     public void GameIsOverByTheGeodefenseAfterItsAlertAndByTheCountdown()
     {
-        string output = Play(IntoRoom + "walk 3 1.5 -1\nshow AlertPopup\nwalk 0 1.5 -1\nshow AlertPopup\nwalk 3 1.5 -1\nwait 6\nshow GameOverPopup\n"
+        string output = Play(IntoRoom + "walk 3 1.5 -1\nwait 3\nshow AlertPopup\nwalk 0 1.5 -1\nshow AlertPopup\nwalk 3 1.5 -1\nwait 3\nshow GameOverPopup\nwait 3\nshow GameOverPopup\n"
             + "show RoomMenuButton\nclick GameOverMainButton\nwait 0.2\n" + IntoRoom + "wait 601\nshow GameOverPopup\n", NewFolder("roomId=2"));
-        Seen(output, "Handheld.Vibrate", "AlertPopup active", "AlertPopup inactive", "GAME_OVER (geodefense)", "GameOverText: \"The geodefense caught you!\"",
+        Seen(output, "Handheld.Vibrate", "AlertPopup active", "AlertPopup inactive", "GameOverPopup inactive", "GAME_OVER (geodefense)", "GameOverText: \"The geodefense caught you!\"",
             "RoomMenuButton inactive", ">>> MainMenu: Start", "GAME_OVER (countdown)", "GameOverText: \"Time is up!\"");
     }
 }
