@@ -465,7 +465,7 @@ namespace UnityEngine
 
         static void Triggers()
         {
-            BoxCollider[] boxes = objects.Where(o => o.activeInHierarchy).SelectMany(o => o.GetComponents<BoxCollider>()).Where(b => b.enabled).ToArray();
+            BoxCollider[] boxes = Boxes().ToArray();
             var now = new HashSet<(Collider, Collider)>();
             foreach (BoxCollider body in boxes.Where(b => !b.isTrigger && b.GetComponent<Rigidbody>() != null))
             {
@@ -492,14 +492,21 @@ namespace UnityEngine
 
         static void Tell(Collider body, Collider trigger, string method)
         {
-            foreach (MonoBehaviour b in trigger.gameObject.GetComponents<MonoBehaviour>().Where(b => b.isActiveAndEnabled))
+            foreach ((Collider self, Collider other) in new[] { (trigger, body), (body, trigger) })
             {
-                Call(b, method, body);
+                foreach (MonoBehaviour b in self.gameObject.GetComponents<MonoBehaviour>().Where(b => b.isActiveAndEnabled))
+                {
+                    Call(b, method, other);
+                }
             }
-            foreach (MonoBehaviour b in body.gameObject.GetComponents<MonoBehaviour>().Where(b => b.isActiveAndEnabled))
-            {
-                Call(b, method, trigger);
-            }
+        }
+
+        /// <summary>
+        /// The enabled box colliders of active objects, which triggers and ray casts both see.
+        /// </summary>
+        internal static IEnumerable<BoxCollider> Boxes()
+        {
+            return objects.Where(o => o.activeInHierarchy).SelectMany(o => o.GetComponents<BoxCollider>()).Where(b => b.enabled);
         }
     }
 }

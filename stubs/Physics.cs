@@ -47,12 +47,8 @@ namespace UnityEngine
         {
             hit = new RaycastHit();
             float nearest = maxDistance;
-            foreach (BoxCollider box in Engine.objects.Where(o => o.activeInHierarchy).SelectMany(o => o.GetComponents<BoxCollider>()))
+            foreach (BoxCollider box in Engine.Boxes().Where(b => !b.isTrigger))
             {
-                if (!box.enabled || box.isTrigger)
-                {
-                    continue;
-                }
                 // In the box's own frame the ray keeps its parameter, so t stays a world distance.
                 Vector3 o = box.transform.InverseTransformPoint(ray.origin) - box.center;
                 Vector3 d = box.transform.InverseTransformPoint(ray.origin + ray.direction) - box.center - o;
@@ -60,16 +56,15 @@ namespace UnityEngine
                 float enter = float.NegativeInfinity, exit = float.PositiveInfinity;
                 for (int i = 0; i < 3; i++)
                 {
+                    if (direction[i] == 0)
+                    {
+                        // Parallel to this pair of faces: a miss unless the origin lies between them.
+                        enter = Math.Abs(origin[i]) > half[i] ? float.PositiveInfinity : enter;
+                        continue;
+                    }
                     float a = (-half[i] - origin[i]) / direction[i], b = (half[i] - origin[i]) / direction[i];
-                    if (direction[i] == 0 && Math.Abs(origin[i]) > half[i])
-                    {
-                        enter = float.PositiveInfinity;
-                    }
-                    else if (direction[i] != 0)
-                    {
-                        enter = Math.Max(enter, Math.Min(a, b));
-                        exit = Math.Min(exit, Math.Max(a, b));
-                    }
+                    enter = Math.Max(enter, Math.Min(a, b));
+                    exit = Math.Min(exit, Math.Max(a, b));
                 }
                 if (enter > 0 && enter <= exit && enter <= nearest)
                 {
