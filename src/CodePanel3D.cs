@@ -45,6 +45,10 @@ public class CodePanel3D : MonoBehaviour {
 
 	void OnEnable ()
 	{
+		// A solved panel has no points or lines left, and keeps the lift buttons it shows.
+		if (wayPointsId == null) {
+			return;
+		}
 		Reset ();
 
 		upButton.SetActive (false);
@@ -161,7 +165,7 @@ public class CodePanel3D : MonoBehaviour {
 									} else {
 										lines [lineId].transform.localEulerAngles = scaleVector.y > 0 ? new Vector3 (0, 0, 90f) : new Vector3 (0, 0, -90f);
 									}
-									scaleVector.x = lineScale.x * (Mathf.Abs (scaleVector.x) / distanceBetweenPoints);
+									scaleVector.x = lineScale.x * (Mathf.Max (Mathf.Abs (scaleVector.x), Mathf.Abs (scaleVector.y)) / distanceBetweenPoints);
 									scaleVector.y = lineScale.y;
 									lines [lineId].transform.localScale = scaleVector;
 								}
@@ -198,9 +202,10 @@ public class CodePanel3D : MonoBehaviour {
 			p.enabled = false;
 		}
 		foreach (SpriteRenderer l in lines) {
-			// Destroy on a SpriteRenderer removes only that component; the cloned GameObjects stay
-			// in the hierarchy until their parent is destroyed.
-			Destroy (l);
+			// The cloned lines are removed with their GameObjects, not only their renderers.
+			if (l != null) {
+				Destroy (l.gameObject);
+			}
 		}
 		lineId = -1;
 		lines = new SpriteRenderer[7] { null, null, null, null, null, null, null };

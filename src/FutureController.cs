@@ -35,6 +35,7 @@ public class FutureController : MonoBehaviour {
 	bool checkObject;
 
 	int state;
+	int pausedState;
 	const int S_INIT = 0;
 	const int S_RESUME = 1;
 	const int S_GLASSES = 10;
@@ -80,11 +81,14 @@ public class FutureController : MonoBehaviour {
 	void LateUpdate ()
 	{
 		// A pause hides the game UI and routes back through S_RESUME, which reshows it without the
-		// intro popup.
+		// intro popup and goes back to the stage the pause left.
 		if (roomController.state == RoomController.STATE.PAUSE) {
 			countdownTimer.gameObject.SetActive (false);
 			futureUI.itemsBoards [0].gameObject.SetActive (false);
 			futureUI.HideGameUI ();
+			if (state != S_RESUME) {
+				pausedState = state;
+			}
 			state = S_RESUME;
 			return;
 		}
@@ -95,8 +99,11 @@ public class FutureController : MonoBehaviour {
 		case S_INIT:
 		case S_RESUME:
 			if (roomController.state == RoomController.STATE.RUN) {
+				if (state == S_INIT) {
+					pausedState = S_GLASSES;
+				}
 				countdownTimer.gameObject.SetActive (true);
-				futureUI.itemsBoards [0].gameObject.SetActive (true);
+				futureUI.itemsBoards [0].gameObject.SetActive (pausedState == S_GLASSES);
 				futureUI.ShowMainPopup(-1);
 				// The intro game popup appears only on the first run, not after resuming from
 				// pause.
@@ -104,8 +111,8 @@ public class FutureController : MonoBehaviour {
 					futureUI.ShowGamePopup (0, false);
 				}
 				roomController.maskInside.SetActive (true);
-				state = S_GLASSES;
-				Debug.Log (">>> State GLASSES");
+				state = pausedState;
+				Debug.Log (">>> State " + (state == S_GLASSES ? "GLASSES" : state.ToString ()));
 			}
 			break;
 		// S_GLASSES

@@ -263,8 +263,6 @@ public class Main : MonoBehaviour
 
     IEnumerator LoadNewScene(string sceneName)
     {
-        AnalyticsEvent.LevelStart(sceneName);
-
         AsyncOperation async = SceneManager.LoadSceneAsync(sceneName);
 
         // Waits until the load finishes; this object is unloaded with the scene when it does.

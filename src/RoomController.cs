@@ -143,8 +143,8 @@ public class RoomController : MonoBehaviour
     void Update()
     {
         // Losing the portal placement during play forces a pause, which puts the gate and masks
-        // back.
-        if( (!arController.GetIsPortalPlaced() && state != STATE.OUTSIDE && state != STATE.PAUSED))
+        // back; before Start has set the room up (UNDEFINED) there is nothing to pause.
+        if( (!arController.GetIsPortalPlaced() && state != STATE.UNDEFINED && state != STATE.OUTSIDE && state != STATE.PAUSED))
         {
             state = STATE.PAUSE;
         }

@@ -99,6 +99,7 @@ public class GameTests
     {
         string output = Play("wait 0.2\nclick PlayButton\nwait 0.1\nclick RoomCard2\nshow LoadingBody\nwait 0.1\nshow Portal\n", NewFolder("roomId=2"));
         Seen(output, "LoadingBody active", "LoadingBody: sprite background_future", ">>> State INIT", "Portal inactive");
+        Assert.Equal(2, output.Split("level_start").Length);
     }
 
     [Fact]
@@ -120,10 +121,13 @@ public class GameTests
     [Fact]
     public void PortalIsPlacedEnteredPausedAndResumed()
     {
-        string output = Play(IntoRoom + "show SnackBar\nclick RoomMenuButton\nwait 0.1\nclick ResumeButton\nwalk 0 1.5 1.5\nwalk 0 1.5 -1\n"
+        // The tracking is lost while the placed portal's room waits for it.
+        string output = Play(IntoRoom.Replace("touch 540 960", "tracking off\ntouch 540 960\ntracking on")
+            + "show SnackBar\nclick RoomMenuButton\nwait 0.1\nclick ResumeButton\nwalk 0 1.5 1.5\nwalk 0 1.5 -1\n"
             + "tracking off\nwait 0.1\ntracking on\nwalk 0 1.5 1.5\nwalk 0 1.5 -1\n", NewFolder("roomId=2"));
         Seen(output, "Portal placed", "Start after AR Achor set", "Start STATE: OUTSIDE", "RoomController ENTER", "RoomController RUN", "SnackBar inactive",
             "PAUSE Adjustments applied", "RoomController RUN", "PAUSE Adjustments applied", "RoomController RUN");
+        Assert.DoesNotContain("Exception", output);
     }
 
     [Fact]
@@ -135,7 +139,7 @@ public class GameTests
             + "tap screwdriver\nclick Board1Screwdriver\ntap Breather\nevent ScrewdriverHolder OnAnimationFinish\ntap battery\ntap antenna\n"
             + "click Board1Battery\ntap chassis\nclick Board1Screws\ntap chassis\nclick Board1Antenna\ntap chassis\ntap chip\ntap chassis\n"
             + "click Board2Chassis\ntap pedestal\nclick Board2Chip\ntap chassis_base\nevent chip_base OnAnimationFinish\nshow ForceFieldHum\nshow LaboratoryFloor\n"
-            + "walk 0 1.5 -2.8\nwait 0.1\nshow CompletePopup\n", folder);
+            + "click RoomMenuButton\nwait 0.1\nclick ResumeButton\nwalk 0 1.5 1.5\nwalk 0 1.5 -1\nwalk 0 1.5 -2.8\nwait 0.1\nshow CompletePopup\n", folder);
         Seen(output, ">>> State GLASSES", ">>> Crumb 5", "codeIsCorrect True", ">>> Crumb 8", ">>> Crumb 14", ">>> Crumb 15", ">>> Crumb 17",
             ">>> State WIN", "ForceFieldHum: volume 1 stopped", "LaboratoryFloor active", ">>> State EXIT", "CompletePopup active");
         Assert.DoesNotContain("Force_Field", output);
