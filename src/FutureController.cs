@@ -115,8 +115,7 @@ public class FutureController : MonoBehaviour {
 				Debug.Log (">>> State " + (state == S_GLASSES ? "GLASSES" : state.ToString ()));
 			}
 			break;
-		// S_GLASSES
-		case 10:
+		case S_GLASSES:
 			if (!IsGameOver ()) {
 				CheckAlertGeodefense ();
 				touchObj = TouchObject ();
@@ -202,8 +201,7 @@ public class FutureController : MonoBehaviour {
 				}
 			}
 			break;
-		// S_OBJECT
-		case 11:
+		case S_OBJECT:
 			if (!IsGameOver ()) {
 				CheckAlertGeodefense ();
 				touchObj = TouchObject ();
@@ -333,8 +331,7 @@ public class FutureController : MonoBehaviour {
 				}
 			}
 			break;
-		// S_PEDESTAL
-		case 12:
+		case S_PEDESTAL:
 			if (!IsGameOver ()) {
 				CheckAlertGeodefense ();
 				touchObj = TouchObject ();
@@ -389,8 +386,7 @@ public class FutureController : MonoBehaviour {
 				}
 			}
 			break;
-		// S_WIN
-		case 98:
+		case S_WIN:
 			if (!IsGameOver ()) {
 				CheckAlertGeodefense ();
 				if (exitGate.exit) {
@@ -418,8 +414,7 @@ public class FutureController : MonoBehaviour {
 				}
 			}
 			break;
-		// S_GAME_OVER
-		case 97:
+		case S_GAME_OVER:
 			futureUI.menuButton.SetActive (false);
 			futureUI.ShowMainPopup (2);
 			// The text is chosen from isGameOver before it is forced to true, so it can tell
