@@ -127,7 +127,7 @@ public class FutureController : MonoBehaviour {
 						fuseCharger = touchObj;
 						fuseCharger.SetActive (false);
 						crumbs.SetCrumb (0);
-						futureUI.itemsBoards [0].ShowButton (0, 2);
+						futureUI.itemsBoards [0].ShowButton (0, ItemsBoard.S_OFF);
 						break;
 					case "fuse_box":
 						// The fuse box accepts the charger only if its item is selected and the
@@ -148,7 +148,7 @@ public class FutureController : MonoBehaviour {
 						AudioController.PlayDefaultEffect (1);
 						Destroy (touchObj);
 						crumbs.SetCrumb (1);
-						futureUI.itemsBoards [0].ShowButton (1, 2);
+						futureUI.itemsBoards [0].ShowButton (1, ItemsBoard.S_OFF);
 						break;
 					case "socle_light_lift":
 						if (futureUI.itemsBoards [0].GetActiveButton () == 1) {
@@ -163,7 +163,7 @@ public class FutureController : MonoBehaviour {
 						metallicStick = touchObj;
 						metallicStick.SetActive (false);
 						crumbs.SetCrumb (2);
-						futureUI.itemsBoards [0].ShowButton (2, 2);
+						futureUI.itemsBoards [0].ShowButton (2, ItemsBoard.S_OFF);
 						break;
 					case "glass_box_glasses":
 						if (futureUI.itemsBoards [0].GetActiveButton () == 2) {
@@ -213,7 +213,7 @@ public class FutureController : MonoBehaviour {
 						screwdriver = touchObj;
 						screwdriver.SetActive (false);
 						crumbs.SetCrumb (11);
-						futureUI.itemsBoards [1].ShowButton (0, 2);
+						futureUI.itemsBoards [1].ShowButton (0, ItemsBoard.S_OFF);
 						break;
 					case "Breather":
 						if (futureUI.itemsBoards [1].GetActiveButton () == 0 && !screwdriver.activeSelf) {
@@ -231,7 +231,7 @@ public class FutureController : MonoBehaviour {
 						touchObj.SetActive (false);
 						battery = touchObj;
 						crumbs.SetCrumb (9);
-						futureUI.itemsBoards [1].ShowButton (2, 2);
+						futureUI.itemsBoards [1].ShowButton (2, ItemsBoard.S_OFF);
 						break;
 					case "antenna":
 						AudioController.PlayDefaultEffect (1);
@@ -239,13 +239,13 @@ public class FutureController : MonoBehaviour {
 						touchObj.SetActive (false);
 						antenna = touchObj;
 						crumbs.SetCrumb (10);
-						futureUI.itemsBoards [1].ShowButton (3, 2);
+						futureUI.itemsBoards [1].ShowButton (3, ItemsBoard.S_OFF);
 						break;
 					case "chip":
 						AudioController.PlayDefaultEffect (1);
 						Destroy (touchObj);
 						crumbs.SetCrumb (13);
-						futureUI.itemsBoards [1].ShowButton (4, 2);
+						futureUI.itemsBoards [1].ShowButton (4, ItemsBoard.S_OFF);
 						break;
 					case "chassis":
 						switch (futureUI.itemsBoards [1].GetActiveButton ()) {
@@ -301,14 +301,14 @@ public class FutureController : MonoBehaviour {
 								// The chip slot on the next board copies button 4's state, so a
 								// chip already picked up carries over.
 								switch (futureUI.itemsBoards [1].GetStateButton (4)) {
-								case 1:
-									futureUI.itemsBoards [2].ShowButton (1, 1);
+								case ItemsBoard.S_ON:
+									futureUI.itemsBoards [2].ShowButton (1, ItemsBoard.S_ON);
 									break;
-								case 2:
-									futureUI.itemsBoards [2].ShowButton (1, 2);
+								case ItemsBoard.S_OFF:
+									futureUI.itemsBoards [2].ShowButton (1, ItemsBoard.S_OFF);
 									break;
 								}
-								futureUI.itemsBoards [2].ShowButton (0, 2);
+								futureUI.itemsBoards [2].ShowButton (0, ItemsBoard.S_OFF);
 								futureUI.itemsBoards [1].gameObject.SetActive (false);
 								state = S_PEDESTAL;
 							}
@@ -341,7 +341,7 @@ public class FutureController : MonoBehaviour {
 						AudioController.PlayDefaultEffect (1);
 						Destroy (touchObj);
 						crumbs.SetCrumb (13);
-						futureUI.itemsBoards [2].ShowButton (1, 2);
+						futureUI.itemsBoards [2].ShowButton (1, ItemsBoard.S_OFF);
 						break;
 					case "pedestal":
 						if (futureUI.itemsBoards [2].GetActiveButton () == 0) {
