@@ -29,7 +29,7 @@ public class Carousel : MonoBehaviour
 	float lerpPage;
 
 	//Const vars
-	const int SWIPE_THURST_HOLD = 30;
+	const int SWIPE_THRESHOLD = 30;
 	const int SPACE_BETWEEN_CARDS = 285;
 
 	bool canSwipe;
@@ -91,7 +91,7 @@ public class Carousel : MonoBehaviour
 		}
 
 		// Moves more than 30 px count as a swipe; canSwipe stops one drag from firing twice.
-		if (Mathf.Abs(dragAmount) > SWIPE_THURST_HOLD && canSwipe)
+		if (Mathf.Abs(dragAmount) > SWIPE_THRESHOLD && canSwipe)
 		{
 			canSwipe = false;
 			lastScreenPosition = screenPosition;
@@ -110,7 +110,7 @@ public class Carousel : MonoBehaviour
 			}
 		}
 
-		if (Input.GetMouseButtonUp(0) && Mathf.Abs(dragAmount) < SWIPE_THURST_HOLD)
+		if (Input.GetMouseButtonUp(0) && Mathf.Abs(dragAmount) < SWIPE_THRESHOLD)
 		{
 			lerpTimer = 0;
 		}
@@ -160,7 +160,7 @@ public class Carousel : MonoBehaviour
 		lastScreenPosition = screenPosition;
 		if (dragAmount > 0)
 		{
-			if (Mathf.Abs(dragAmount) > SWIPE_THURST_HOLD)
+			if (Mathf.Abs(dragAmount) > SWIPE_THRESHOLD)
 			{
 				if (pageCount == 0)
 				{
@@ -207,7 +207,7 @@ public class Carousel : MonoBehaviour
 		else if (dragAmount < 0)
 		{
 
-			if (Mathf.Abs(dragAmount) > SWIPE_THURST_HOLD)
+			if (Mathf.Abs(dragAmount) > SWIPE_THRESHOLD)
 			{
 				if (pageCount == introImages.Length)
 				{
